@@ -536,7 +536,7 @@ public class UIController : MonoBehaviour {
 
 	public string getName(CharacterClass.Character ch)
 	{
-		if(ch == CharacterClass.Character.Owner)
+		if(ch == CharacterClass.Character.host)
 		{
 			return hostname;
 		}

@@ -7,6 +7,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.Purchasing;
 using UnityEngine.Purchasing.Security;
+using Security;
 
 namespace NormeVik
 {
