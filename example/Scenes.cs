@@ -115,6 +115,10 @@ public static class Scenes
 			new ProductDescription { name = "removead", IOS = "ios.removead", Android = "android.removead", Mac = "mac.removead" } });
 		var admob = With<AdmobController>(Obj("AdmobController"));
 
+		// The canvas comes first: its UIController starts before the field it hides.
+		var canvas = Obj("Canvas");
+		var uic = canvas.AddComponent<UIController>();
+
 		// The field: the girl, the monsters and their spawner.
 		var girl = Obj("TheGirl");
 		Picture(girl, "Girl00_0");
@@ -160,8 +164,6 @@ public static class Scenes
 		With<ButterflyBtn>(Collider("No", offer, "不要"), b => { b.Btn_no = 0; b.BA = ba; });
 
 		// The UI canvas.
-		var canvas = Obj("Canvas");
-		var uic = canvas.AddComponent<UIController>();
 		var top = Obj("TopUI", canvas);
 		var nameExp = Obj("NameExp", top);
 		UIText("GirlName", nameExp);

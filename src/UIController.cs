@@ -603,9 +603,10 @@ public class UIController : MonoBehaviour {
 		PlayerPrefs.DeleteKey ("ENDINGPROCESS");
 		setGirlMonsVisible (false);
 		MS.DestroyAllMons ();
-		// The audio object survives the scene load, while the ad controller is destroyed with its
-		// banner hidden.
+		// The audio object survives the scene load and fades out there, while the ad controller is
+		// destroyed with its banner hidden.
 		DontDestroyOnLoad (FindObjectOfType<AudioManager> ().gameObject);
+		FindObjectOfType<AudioManager> ().setEnableEffectFadeOut (true);	//音樂帶進結局場景後淡出，淡完自行銷毀
 		AdC.HideBanner ();
 		Destroy(AdC.gameObject);
 		SceneManager.LoadScene ("Ending");

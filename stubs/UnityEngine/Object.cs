@@ -241,6 +241,9 @@ namespace UnityEngine
 					continue;
 				}
 				if (done) return;
+				// As in Unity, coroutines that wait resume in the order they began to wait.
+				Engine.coroutines.Remove(this);
+				Engine.coroutines.Add(this);
 				switch (top.Current)
 				{
 					case WaitForSeconds w:

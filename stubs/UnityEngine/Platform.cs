@@ -9,6 +9,7 @@ using System.Net.Http;
 using System.Security.Cryptography;
 using System.Text;
 using System.Text.Json;
+using System.Threading;
 
 namespace UnityEngine
 {
@@ -131,12 +132,14 @@ namespace UnityEngine
 	{
 		static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(10) };
 		volatile bool done;
+		internal static int pending;
 		public bool isDone => done;
 		public string error { get; private set; }
 		public string text { get; private set; } = "";
 
 		public WWW(string url, WWWForm form)
 		{
+			Interlocked.Increment(ref pending);
 			client.PostAsync(url, new FormUrlEncodedContent(form.fields)).ContinueWith(async t =>
 			{
 				try
@@ -147,6 +150,7 @@ namespace UnityEngine
 				}
 				catch (Exception e) { error = e.GetBaseException().Message; }
 				done = true;
+				Interlocked.Decrement(ref pending);
 			});
 		}
 	}
