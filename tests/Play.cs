@@ -13,18 +13,18 @@ public sealed class Play : IDisposable
 	readonly string prefs = Path.Combine(Path.GetTempPath(), "prefs-" + Guid.NewGuid() + ".json");
 	public readonly StringWriter Log = new StringWriter();
 
-	/// <summary>Starts the game; save, if given, is written first as an earlier run would have left it.</summary>
-	public Play(Action<JsonUserDefault> save = null, int seed = 1)
+	/// <summary>Starts the game: a first play, or from a record as an earlier run would have left it (save changes it).</summary>
+	public Play(Action<JsonUserDefault> save = null, bool firstPlay = false, int seed = 1)
 	{
 		Console.SetOut(Log);
 		UnityEngine.Random.InitState(seed);
 		PlayerPrefs.FilePath = prefs;
-		if (save != null)
+		if (!firstPlay)
 		{
-			var jud = new JsonUserDefault { HostName = "阿明", GirlName = "小花", GirlLevel = 1, ExpRatio = 1 };
+			var jud = new JsonUserDefault { HostName = "阿明", GirlName = "小花", GirlLevel = 1, ExpRatio = 1, isConvDone = new[] { true, true, true, true } };
 			jud.DiaryData[0] = jud.EventData[0] = 1;
 			jud.TimeStamp = (int)DateTimeOffset.UtcNow.ToUnixTimeSeconds();
-			save(jud);
+			save?.Invoke(jud);
 			PlayerPrefs.SetString("DATASAVING", JsonMapper.ToJson(jud));
 			PlayerPrefs.SetInt("FIRSTPLAY", 999);
 		}
@@ -34,6 +34,14 @@ public sealed class Play : IDisposable
 	public Play Do(params string[] lines)
 	{
 		foreach (var line in lines) Host.Do(line);
+		return this;
+	}
+
+	/// <summary>Closes the app (it saves) and starts it again on the same preferences.</summary>
+	public Play Restart()
+	{
+		Engine.Quit();
+		Host.Start(prefs);
 		return this;
 	}
 
