@@ -24,7 +24,7 @@ namespace UnityEngine.Advertisements
 			internal static bool showing;
 			public static void Show(string placementId)
 			{
-				if (!showing) Debug.Log("[ads] banner " + placementId + " shown");
+				if (!showing) Debug.Log("[ads] banner shown (placement " + placementId + ")");
 				showing = true;
 			}
 			public static void Hide()
