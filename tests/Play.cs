@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Reflection;
 using LitJson;
 using UnityEngine;
 using Xunit;
@@ -28,6 +29,14 @@ public sealed class Play : IDisposable
 			PlayerPrefs.SetString("DATASAVING", JsonMapper.ToJson(jud));
 			PlayerPrefs.SetInt("FIRSTPLAY", 999);
 		}
+		Launch();
+	}
+
+	/// <summary>A new process of the app: the game's own static store handles start empty too.</summary>
+	void Launch()
+	{
+		foreach (var f in new[] { "m_StoreController", "m_StoreExtensionProvider" })
+			typeof(NormeVik.UnityIAP).GetField(f, BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
 		Host.Start(prefs);
 	}
 
@@ -41,7 +50,7 @@ public sealed class Play : IDisposable
 	public Play Restart()
 	{
 		Engine.Quit();
-		Host.Start(prefs);
+		Launch();
 		return this;
 	}
 
