@@ -23,7 +23,6 @@ namespace UnityEngine
 			float m = d.magnitude;
 			return m <= maxDelta || m == 0 ? target : current + d / m * maxDelta;
 		}
-		public override string ToString() => $"({x:0.00}, {y:0.00}, {z:0.00})";
 	}
 
 	public struct Vector4

@@ -102,7 +102,7 @@ namespace UnityEngine
 		internal static void Clear() { mouseDown = false; keys.Clear(); taps.Clear(); }
 	}
 
-	public enum RuntimePlatform { OSXPlayer, IPhonePlayer, Android, LinuxPlayer }
+	public enum RuntimePlatform { OSXPlayer, IPhonePlayer, Android }
 
 	public static class Application
 	{
