@@ -40,7 +40,13 @@ public static class Host
 		if (words.Length == 0 || words[0].StartsWith("//")) return;
 		Console.WriteLine("> " + line.Trim());
 		string arg = words.Length > 1 ? words[1] : "", rest = words.Length > 2 ? words[2] : "";
-		switch (words[0])
+		try { Run(words[0], arg, rest, line); }
+		catch (NullReferenceException) { Console.WriteLine("(nothing there)"); }
+	}
+
+	static void Run(string command, string arg, string rest, string line)
+	{
+		switch (command)
 		{
 			case "wait": Wait(float.Parse(arg)); break;
 			case "tap":

@@ -12,14 +12,21 @@ namespace UnityEngine.Events
 	{
 		readonly List<UnityAction> listeners = new List<UnityAction>();
 		public void AddListener(UnityAction call) => listeners.Add(call);
-		public void Invoke() { foreach (var l in listeners.ToArray()) l(); }
+		public void Invoke() { foreach (var l in listeners.ToArray()) Run(() => l()); }
+
+		// As in Unity, a listener's exception is logged and the others still run.
+		internal static void Run(System.Action call)
+		{
+			try { call(); }
+			catch (System.Exception e) { Debug.LogError(e); }
+		}
 	}
 
 	public class UnityEvent<T>
 	{
 		readonly List<UnityAction<T>> listeners = new List<UnityAction<T>>();
 		public void AddListener(UnityAction<T> call) => listeners.Add(call);
-		public void Invoke(T arg) { foreach (var l in listeners.ToArray()) l(arg); }
+		public void Invoke(T arg) { foreach (var l in listeners.ToArray()) UnityEvent.Run(() => l(arg)); }
 	}
 }
 
