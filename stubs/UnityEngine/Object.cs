@@ -30,7 +30,7 @@ namespace UnityEngine
 			clone.transform.rotation = rotation;
 			return clone;
 		}
-		public static void Destroy(Object obj) { if (!(obj is null)) Engine.toDestroy.Add(obj); }
+		public static void Destroy(Object obj) { if (!(obj is null)) Engine.toDestroy.Add((GameObject)obj); }	// the scripts destroy whole objects only
 		public static void DontDestroyOnLoad(Object obj)
 		{
 			var t = obj is Component c ? c.transform : ((GameObject)obj).transform;
@@ -50,7 +50,7 @@ namespace UnityEngine
 	public class GameObject : Object
 	{
 		internal List<Component> components = new List<Component>();
-		internal bool active = true, keep, asset;
+		internal bool active = true, keep;
 		public Transform transform { get; }
 
 		public GameObject(string name = "New Game Object")

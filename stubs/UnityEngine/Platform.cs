@@ -25,7 +25,6 @@ namespace UnityEngine
 		class Store
 		{
 			public Dictionary<string, int> ints { get; set; } = new Dictionary<string, int>();
-			public Dictionary<string, float> floats { get; set; } = new Dictionary<string, float>();
 			public Dictionary<string, string> strings { get; set; } = new Dictionary<string, string>();
 		}
 		static Store store;
@@ -47,10 +46,10 @@ namespace UnityEngine
 		public static void SetInt(string key, int value) { Data.ints[key] = value; Save(); }
 		public static string GetString(string key, string defaultValue = "") => Data.strings.TryGetValue(key, out var v) ? v : defaultValue;
 		public static void SetString(string key, string value) { Data.strings[key] = value; Save(); }
-		public static bool HasKey(string key) => Data.ints.ContainsKey(key) || Data.floats.ContainsKey(key) || Data.strings.ContainsKey(key);
+		public static bool HasKey(string key) => Data.ints.ContainsKey(key) || Data.strings.ContainsKey(key);
 		public static void DeleteKey(string key)
 		{
-			Data.ints.Remove(key); Data.floats.Remove(key); Data.strings.Remove(key);
+			Data.ints.Remove(key); Data.strings.Remove(key);
 			Save();
 		}
 	}
