@@ -41,8 +41,13 @@ public static class Host
 		Console.WriteLine("> " + line.Trim());
 		string arg = words.Length > 1 ? words[1] : "", rest = words.Length > 2 ? words[2] : "";
 		try { Run(words[0], arg, rest, line); }
-		catch (NullReferenceException) { Console.WriteLine("(nothing there)"); }
+		catch (NothingThere) { Console.WriteLine("(nothing there)"); }
 	}
+
+	sealed class NothingThere : Exception { }
+
+	/// <summary>The component T of the object at PATH; none there ends the command.</summary>
+	static T Part<T>(string path) where T : Component => Resolve(path)?.GetComponent<T>() ?? throw new NothingThere();
 
 	static void Run(string command, string arg, string rest, string line)
 	{
@@ -55,17 +60,17 @@ public static class Host
 				Engine.Frame();
 				break;
 			case "type":
-				var field = Resolve(arg)?.GetComponent<InputField>();
+				var field = Part<InputField>(arg);
 				field.text = rest;
 				field.onEndEdit.Invoke(rest);
 				break;
 			case "toggle":
-				var toggle = Resolve(arg)?.GetComponent<Toggle>();
+				var toggle = Part<Toggle>(arg);
 				toggle.isOn = rest == "on";
 				toggle.onValueChanged.Invoke(toggle.isOn);
 				break;
 			case "pick":
-				var dropdown = Resolve(arg)?.GetComponent<Dropdown>();
+				var dropdown = Part<Dropdown>(arg);
 				dropdown.value = int.Parse(rest);
 				dropdown.onValueChanged.Invoke(dropdown.value);
 				break;

@@ -181,6 +181,7 @@ public static class Scenes
 		UIButton("Quit", exit, "結束", uic.QuitGame);
 		UIButton("Cancel", exit, "取消", uic.CancelExitingGame);
 		var iapmsg = UIText("IAPMessage", canvas);
+		iapmsg.gameObject.SetActive(false);
 
 		var inputObj = Obj("InputPage", canvas);
 		UIText("Ask", inputObj, "請為自己和妖精取名字");
@@ -212,7 +213,7 @@ public static class Scenes
 		var cg = Picture(Obj("CG", popout), null);
 		var story = Label(Obj("StoryLine", popout));
 		var pen = Collider("Pen", popout, "▼");
-		var popClose = With<CancelBtn>(Collider("Close", popout, "×"), c => { c.Obj = popout; c.ShowObj = new GameObject[0]; c.EventBtns = new BoxCollider2D[0]; c.CBforReassign = eventClose; });
+		var popClose = With<CancelBtn>(Collider("Close", popout, "×"), c => { c.Obj = popout; c.ShowObj = new GameObject[0]; c.EventBtns = eventClose.EventBtns; c.CBforReassign = eventClose; });
 		var ss = With<ScenarioSys>(eventMenu, s =>
 		{
 			s.AdC = admob; s.CG = cg; s.StoryLine = story; s.PenBtn = pen; s.Popout = popout;
@@ -283,6 +284,7 @@ public static class Scenes
 			s.iapmsg = iapmsg;
 			s.AC = aes;
 		});
+		UIButton("IAPMessages", settings, "購買紀錄", () => sp.showIAPMessages(iapmsg.gameObject));
 
 		// The follow-up and the time-reset popout.
 		var trpObj = Obj("TimeReset");

@@ -186,7 +186,7 @@ public class MonarapSpawner : MonoBehaviour {
 		}
 	}
 
-	IEnumerator DelayAndSpawnMons(int MonsAmount){
+	public IEnumerator DelayAndSpawnMons(int MonsAmount){
 		
 		yield return new WaitForSeconds (0.1f);
 

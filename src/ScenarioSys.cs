@@ -258,6 +258,7 @@ public class ScenarioSys:MonoBehaviour{
 			//scenario_tag == 19 represents an ending scenario. Thus, the proceeding should skip scenario execution
 			//and head toward a biggish acknowledgement scene then solo toward the End scene.
 			UIC.getAdC().HideBanner();
+			UIC.SaveRecord();
 			SceneManager.LoadScene("Fin");
 		}
         //CG content should be changed LATER, while the scenario is proceeding.

@@ -56,6 +56,7 @@ public class SettingsPage : MonoBehaviour {
 		// A missing key reads as 0, so a fresh install starts with music and effects on.
 		enableBGM = PlayerPrefs.GetInt ("MUTEBGM") == 0 ? true : false;
 		AM.BGM.mute = !enableBGM;
+		AM.ElfBGM.mute = !enableBGM;
 		enableSE = PlayerPrefs.GetInt ("MUTESE") == 0 ? true : false;
 		AM.SE.mute = !enableSE;
 	}

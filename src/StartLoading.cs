@@ -82,6 +82,10 @@ public class StartLoading : MonoBehaviour
             if (JUD.EventData[19] == 1) {
                 print("[19] is 1, set to false");
                 detectingbool = false;
+            } else if (detectingbool) {
+                // Fin shows once: the record keeps [19] = 1, which also opens the last event.
+                JUD.EventData[19] = 1;
+                PlayerPrefs.SetString("DATASAVING", JsonMapper.ToJson(JUD));
             }
         } else {
             detectingbool = false;

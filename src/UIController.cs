@@ -227,7 +227,7 @@ public class UIController : MonoBehaviour {
 		setGirlMonsVisible (false);
 		AdC.HideBanner ();
 		setIsCountingDown (false);
-		print ("GirlEvoTree[JUD.GirlNo].ScenarioNos[index]=" + GirlEvoTree [JUD.GirlNo].ScenarioNos [index]);
+		print ("GirlEvoTree[GA.GirlNo].ScenarioNos[index]=" + GirlEvoTree [GA.GirlNo].ScenarioNos [index]);
 		// Only girls given ScenarioNos in initGirlTree (10-17 and 21) can reach this, with index 0
 		// or 1.
 		int unlockNum = GirlEvoTree [GA.GirlNo].ScenarioNos [index];
@@ -662,7 +662,8 @@ public class UIController : MonoBehaviour {
 		// gives 120 more on top of the saved count.
 		int count = (int)((Tstamp - TSTamp) / MS.getFIXED_TIME());
 
-		MS.WaitAndSpawnMons (JUD.MonarapAmount + count);
+		// Run here, not on the spawner: a talk opened by gainExp(0) hides the spawner and would stop it.
+		StartCoroutine (MS.DelayAndSpawnMons (JUD.MonarapAmount + count));
 
 
 		girlname = JUD.GirlName;									//有輸入過的話

@@ -56,12 +56,13 @@ public class FieldTests
 	[Fact]
 	public void AConversationChoiceIsCountedAndSaved()
 	{
-		using var play = new Play(jud => jud.isConvDone = new bool[4]);
+		using var play = new Play(jud => { jud.isConvDone = new bool[4]; jud.MonarapAmount = 3; });
 		play.Do("wait 2", "tap Canvas/Conversation/B", "quit");
 		Assert.Null(Play.Get("Canvas/Conversation"));
 		var saved = JsonMapper.ToObject<JsonUserDefault>(PlayerPrefs.GetString("DATASAVING"));
 		Assert.Equal(new[] { 0, 1 }, saved.ChoiceCounts);
 		Assert.True(saved.isConvDone[0]);
+		Assert.Equal(3, saved.MonarapAmount);
 	}
 
 	[Fact]

@@ -11,18 +11,24 @@ public class MenuTests
 	[Fact]
 	public void EventMenuPagesLocksAndPlaysAScenarioWithNamesAndGoto()
 	{
-		using var play = new Play();
+		using var play = new Play(jud => jud.EventData[1] = 1);
 		play.Do("wait 2", "tap Canvas/Buttons/Event", "wait 0.2");
-		Assert.Equal(("序章・相遇", "？？？"), (Text("EventMenu/Btn0/Title"), Text("EventMenu/Btn1/Title")));
+		Assert.Equal(("天使・光之羽", "？？？"), (Text("EventMenu/Btn1/Title"), Text("EventMenu/Btn2/Title")));
 		play.Do("tap EventMenu/Right", "wait 1");
 		Assert.Equal("2/5", Text("EventMenu/Page"));
-		play.Do("tap EventMenu/Left", "wait 1", "tap EventMenu/Btn0", "wait 1.1", "tap EventMenu/Popout/Pen", "wait 1.1");
-		Assert.Equal("「……主人阿明？」\n小小的妖精揉著眼睛。", Text("EventMenu/Popout/StoryLine"));
+		play.Do("tap EventMenu/Left", "wait 1", "tap EventMenu/Btn1", "wait 1.1");
+		Assert.Equal("小花長出了光之羽翼，\n成了天使。", Text("EventMenu/Popout/StoryLine"));
 		play.Do("tap EventMenu/Popout/Pen", "wait 1.1");
-		Assert.StartsWith("「小花", Text("EventMenu/Popout/StoryLine"));
+		Assert.Equal("「阿明，你看，我會飛了！」", Text("EventMenu/Popout/StoryLine"));
 		play.Do("tap EventMenu/Popout/Close", "wait 0.1");
 		Assert.Null(Play.Get("EventMenu/Popout"));
-		play.Do("key escape");
+		play.Do("tap EventMenu/Btn0", "wait 0.1");
+		Assert.NotNull(Play.Get("EventMenu/Popout"));
+		play.Do("key escape", "wait 0.1");
+		Assert.Null(Play.Get("EventMenu/Popout"));
+		play.Do("tap EventMenu/Btn1", "wait 0.1");
+		Assert.NotNull(Play.Get("EventMenu/Popout"));
+		play.Do("key escape", "wait 0.1", "key escape");
 		Assert.Null(Play.Get("EventMenu"));
 		Assert.NotNull(Play.Get("TheGirl"));
 	}
@@ -30,13 +36,16 @@ public class MenuTests
 	[Fact]
 	public void TheLastEventLoadsFin()
 	{
-		using var play = new Play(jud => jud.EventData[19] = 1);
-		play.Do("wait 2", "tap Canvas/Buttons/Event", "wait 0.2");
+		using var play = new Play(jud => { jud.EventData[19] = 1; jud.isConvDone = new bool[4]; });
+		play.Do("wait 2", "tap Canvas/Conversation/A", "tap Canvas/Buttons/Event", "wait 0.2");
 		for (int i = 0; i < 4; i++) play.Do("tap EventMenu/Right", "wait 1");
 		play.Do("tap EventMenu/Btn3", "wait 0.1");
 		Assert.Equal("Fin", Engine.SceneName);
 		play.Do("wait 3.1");
 		Assert.Equal("Loading", Engine.SceneName);
+		play.Do("wait 2");
+		Assert.Equal("GameScene", Engine.SceneName);
+		Assert.Null(Play.Get("Canvas/Conversation"));
 	}
 
 	[Fact]
@@ -61,6 +70,7 @@ public class MenuTests
 		Assert.Equal("背景音樂　　　　關", Text("Settings/BGM/Label"));
 		play.Restart().Do("wait 2");
 		Assert.True(Play.Find<AudioManager>().BGM.mute);
+		Assert.True(Play.Find<AudioManager>().ElfBGM.mute);
 		play.Do("tap Canvas/Buttons/SettingsBtn", "wait 0.1", "tap Settings/AboutBtn", "wait 0.5");
 		Assert.NotNull(Play.Get("Settings/About"));
 		play.Do("tap Settings/SE");

@@ -24,8 +24,10 @@ public class SaveTests
 	[Fact]
 	public void APhaseFiveGirlEndsWithHerScenariosAndTheTimeReset()
 	{
-		using var play = new Play(jud => { jud.GirlNo = 12; jud.GirlLevel = 5; jud.GirlExp = 1699; jud.MonarapAmount = 2; });
-		play.Do("wait 2", "tap MonarapSpawner/#0", "wait 2");
+		// She becomes girl 12 in this session, and nothing saves before her ending.
+		using var play = new Play(jud => { jud.GirlNo = 7; jud.GirlLevel = 4; jud.GirlExp = 999; jud.ChoiceCounts = new[] { 1, 0 }; jud.MonarapAmount = 2; });
+		play.Do("wait 2", "tap MonarapSpawner/#0", "wait 12", "tap Canvas/Conversation/A");
+		play.Do("tap Canvas/Buttons/CheatBtn", "type Canvas/Cheat/CurrentXP 1699", "tap Canvas/Cheat/Close", "tap MonarapSpawner/#0", "wait 2");
 		Assert.Equal(1, PlayerPrefs.GetInt("ENDINGPROCESS"));
 		Assert.Contains("月之女神", play.Show());
 		for (int i = 0; i < 3; i++) play.Do("tap EventMenu/Popout/Pen", "wait 1.1");

@@ -18,6 +18,8 @@ public class ShopTests
 	{
 		using var play = new Play();
 		play.Do("wait 2", "tap Canvas/Buttons/SettingsBtn", "wait 0.1", "tap Settings/RemoveAds");
+		Assert.DoesNotContain("OnPurchaseFailed", play.Show());
+		play.Do("tap Settings/IAPMessages");
 		Assert.Contains("OnPurchaseFailed: FAIL. Product: 'android.removead'", play.Show());
 		Assert.True(Play.Get("Settings/FanPage").GetComponent<BoxCollider2D>().enabled);
 		play.Do("tap Settings/Restore");

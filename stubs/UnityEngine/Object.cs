@@ -234,7 +234,16 @@ namespace UnityEngine
 			while (!done && ready())
 			{
 				var top = stack.Peek();
-				if (!top.MoveNext())
+				bool more;
+				try { more = top.MoveNext(); }
+				catch (Exception e)
+				{
+					// As in Unity, a script's exception ends its coroutine and is logged; the frame goes on.
+					Debug.LogError(e);
+					Finish();
+					return;
+				}
+				if (!more)
 				{
 					stack.Pop();
 					if (stack.Count == 0) Finish();
