@@ -16,10 +16,17 @@ public class ShopTests
 	[Fact]
 	public void RemoveAdsFailsUnpaidAndRestoreHasNothing()
 	{
-		using var play = new Play();
+		using var play = new Play(jud => jud.EventData[19] = 1);
 		play.Do("wait 2", "tap Canvas/Buttons/SettingsBtn", "wait 0.1", "tap Settings/RemoveAds");
 		Assert.DoesNotContain("OnPurchaseFailed", play.Show());
 		play.Do("tap Settings/IAPMessages");
+		Assert.Contains("OnPurchaseFailed: FAIL. Product: 'android.removead'", play.Show());
+		Assert.True(Play.Get("Settings/FanPage").GetComponent<BoxCollider2D>().enabled);
+		// the last event's entry loads the game scene a second time in this run: the store stays, its callbacks reach this scene
+		play.Do("tap Settings/Close", "tap Canvas/Buttons/Event", "wait 0.2");
+		for (int i = 0; i < 4; i++) play.Do("tap EventMenu/Right", "wait 1");
+		play.Do("tap EventMenu/Btn3", "wait 0.1", "wait 3.1", "wait 2", "tap Canvas/Buttons/SettingsBtn", "wait 0.1", "tap Settings/RemoveAds", "tap Settings/IAPMessages");
+		Assert.Equal("GameScene", Engine.SceneName);
 		Assert.Contains("OnPurchaseFailed: FAIL. Product: 'android.removead'", play.Show());
 		Assert.True(Play.Get("Settings/FanPage").GetComponent<BoxCollider2D>().enabled);
 		play.Do("tap Settings/Restore");

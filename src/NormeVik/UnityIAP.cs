@@ -33,12 +33,13 @@ namespace NormeVik
         public string LicenseKey;
 
         //編號轉換
-        private AesCodec AC;
+        private static AesCodec AC;
 
         //設定頁
-        private SettingsPage SP;
+        private static SettingsPage SP;
 
-        //初始化，取得AesCodec與SettingsPage
+        //初始化，取得AesCodec與SettingsPage (static like the store handles, so the store's first
+        // listener reaches the running scene's ones)
         void Awake()
         {
             AC = FindObjectOfType<AesCodec>();
