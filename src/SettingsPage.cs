@@ -218,17 +218,22 @@ public class SettingsPage : MonoBehaviour {
 		}
 		print (www.text);
 
-		JsonData jarr = JsonMapper.ToObject(www.text);
-		print (int.Parse(jarr["code"].ToString())==1);
-		if (int.Parse(jarr["code"].ToString())==1)
-		{
-			// A reply with code 1 carries the short-link path to append in "redir".
-			if (!jarr["redir"].ToString().Equals("ignore"))// "ignore" for testing that will ignore any redirect
-				Application.OpenURL("http://goo.gl/"+jarr["redir"].ToString());
-			else
-				print ("ignore");
-		}else
+		// A reply that is not the expected JSON is an error too, so the block below still clears.
+		try {
+			JsonData jarr = JsonMapper.ToObject(www.text);
+			print (int.Parse(jarr["code"].ToString())==1);
+			if (int.Parse(jarr["code"].ToString())==1)
+			{
+				// A reply with code 1 carries the short-link path to append in "redir".
+				if (!jarr["redir"].ToString().Equals("ignore"))// "ignore" for testing that will ignore any redirect
+					Application.OpenURL("http://goo.gl/"+jarr["redir"].ToString());
+				else
+					print ("ignore");
+			}else
+				Debug.LogError("Error");
+		} catch (System.Exception) {
 			Debug.LogError("Error");
+		}
 		ShowLoading (false);
 	}
 
