@@ -300,9 +300,9 @@ public class ScenarioSys:MonoBehaviour{
 	}
 	void setScenarioOnDel()
 	{
-		string[] stra0 ={ "ScenarioSys.setScenarioOnDel",
+		string[] trail ={ "ScenarioSys.setScenarioOnDel",
 			"CancelBtnforDel.SSOnMouseDown" };
-		UIC.escListener.setDel (stra0, CancelBtnforDel.SSOnMouseDown);
+		UIC.escListener.setDel (trail, CancelBtnforDel.SSOnMouseDown);
 	}
     public UIController getUIC()
     {

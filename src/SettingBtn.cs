@@ -30,8 +30,8 @@ public class SettingBtn : MonoBehaviour {
 	}
 	public void setDel()
 	{
-		string[] stra4={"SettingBtn.setDel()","OnMouseDown()"};
-		SP.getUIC().escListener.setDel(stra4,OnMouseDown);
+		string[] trail={"SettingBtn.setDel()","OnMouseDown()"};
+		SP.getUIC().escListener.setDel(trail,OnMouseDown);
 	}
 	void OnMouseDown()
 	{

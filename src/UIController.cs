@@ -655,12 +655,12 @@ public class UIController : MonoBehaviour {
 		var jsonsaving = PlayerPrefs.GetString("DATASAVING");     //以DATASAVING Key取出PlayerPrefs中的Json資料
 		JUD = JsonMapper.ToObject<JsonUserDefault> (jsonsaving);
 
-		long TSTamp = JUD.TimeStamp;         //取出時間戳記
+		long savedTstamp = JUD.TimeStamp;         //取出時間戳記
 		var Tstamp = (System.DateTime.Now.ToUniversalTime().Ticks - 621355968000000000) / 10000000;          // 現在時間換算成秒數
 
 		// Creatures gained while the app was closed, truncated: away 600 s with a fixed time of 5
 		// gives 120 more on top of the saved count.
-		int count = (int)((Tstamp - TSTamp) / MS.getFIXED_TIME());
+		int count = (int)((Tstamp - savedTstamp) / MS.getFIXED_TIME());
 
 		// Run here, not on the spawner: a talk opened by gainExp(0) hides the spawner and would stop it.
 		StartCoroutine (MS.DelayAndSpawnMons (JUD.MonarapAmount + count));

@@ -343,9 +343,9 @@ public class WanderMode : MonoBehaviour
     public void BehaviorModeRecovery()
     {
         // Restores the mode after a dialog: aiming if monsters are queued, otherwise wandering.
-        bool T = MS.PipelineMT.Count == 0 ? true : false;
+        bool queueEmpty = MS.PipelineMT.Count == 0;
 
-        AimingTargetMode = !T;
-        WanderingMode = T;
+        AimingTargetMode = !queueEmpty;
+        WanderingMode = queueEmpty;
     }
 }

@@ -176,12 +176,12 @@ public class test : MonoBehaviour {
     }
     public void ModifySummonMonsInterval()
     {
-        float setxp = 0;
+        float setinterval = 0;
         if (IF_SummonInterval.text != string.Empty)
         {
-            setxp = float.Parse(IF_SummonInterval.text);
+            setinterval = float.Parse(IF_SummonInterval.text);
         }
         // maxtime and fixedtime always get the same value here.
-        MS.maxtime = MS.fixedtime = setxp;
+        MS.maxtime = MS.fixedtime = setinterval;
     }
 }
