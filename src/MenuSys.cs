@@ -45,8 +45,8 @@ public class MenuSys : MonoBehaviour {
 
     void Awake()
     {
-        UIC = UnityEngine.Object.FindObjectOfType<UIController>();
-        AM = UnityEngine.Object.FindObjectOfType<AudioManager>();
+        UIC = FindObjectOfType<UIController>();
+        AM = FindObjectOfType<AudioManager>();
 
         //loading json
         JsonData jdata = JsonMapper.ToObject(jsondata.text);
@@ -154,10 +154,7 @@ public class MenuSys : MonoBehaviour {
             } 
         }
 
-        string PageText = currentPage + "/" + PageNum;
-
-        FakePageArgv a = new FakePageArgv(sprites, Title, PageText);
-        return a;
+        return new FakePageArgv(sprites, Title, currentPage + "/" + PageNum);
     }
 
 

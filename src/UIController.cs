@@ -367,10 +367,9 @@ public class UIController : MonoBehaviour {
 	private void ConvertFloatToMMSS()
 	{
 		// Both parts are truncated: 121 - 30.4 = 90.6 s shows as 1:30.
-		string tmptxt = string.Format("{0}:{1:00}"
+		PotionCountdown.text = string.Format("{0}:{1:00}"
 			, (int)((potionduration - potiontimer) / 60)
 			, (int)((potionduration - potiontimer) % 60));
-		PotionCountdown.text = tmptxt;
 	}
 	public void showBtnsAndConv(bool b)
 	{
@@ -512,7 +511,7 @@ public class UIController : MonoBehaviour {
 	public void refreshStatusValue()
 	{
 		ExpValue.text = xp.ToString () + "/" + LevelExcess [GirlPhase - 1].ToString ();
-		ExpBar.value = (float)xp / (float)LevelExcess [GirlPhase - 1];
+		ExpBar.value = (float)xp / LevelExcess [GirlPhase - 1];
 		MaterialNum.text = MaterialAmount.ToString();
 		LvlText.text = GirlPhase.ToString ();
 		GirlNameText.text = girlname;
